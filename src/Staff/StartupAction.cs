@@ -1,0 +1,7 @@
+namespace Staff
+{
+	public abstract class StartupAction
+	{
+		public abstract bool Execute();
+	}
+}
