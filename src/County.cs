@@ -13,7 +13,7 @@ public class County : DataModel.DictItem
     public static bool LoadList(IDbConnection conn, IDbTransaction tran)
     {
         items_ = new Sql.BaseObject<DictItem>.List_t();
-        return Sql.BaseObject<DictItem>.LoadList(SqlMacros.QueryCommand("select * from county", conn, tran), items_);
+        return global::Sql.BaseObject<DictItem>.LoadList(SqlMacros.QueryCommand("select * from county", conn, tran), items_);
     }
     private static Sql.BaseObject<DictItem>.List_t items_ = new Sql.BaseObject<DictItem>.List_t();
 

@@ -18,10 +18,10 @@ using System.ComponentModel;
                 case 1:
                 case 2:
                 case 3:
-                case 4:
+                case 5:
                     retVal = base.VerifyChar(input, position, out hint);
                     break;
-                case 5:
+                case 4:
                     if (input == '0' || input == '1' || input == '2' ||
                         input == '3' || input == '4' || input == '5')
                         retVal = true;

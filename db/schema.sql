@@ -1,0 +1,42 @@
+-- The databases of the program, its login and every table that its files query.
+CREATE DATABASE IF NOT EXISTS personal CHARACTER SET utf8mb4;
+CREATE DATABASE IF NOT EXISTS handpunch CHARACTER SET utf8mb4;
+
+CREATE USER IF NOT EXISTS 'hr'@'localhost' IDENTIFIED BY 'hr';
+CREATE USER IF NOT EXISTS 'hr'@'127.0.0.1' IDENTIFIED BY 'hr';
+CREATE USER IF NOT EXISTS 'hr'@'::1' IDENTIFIED BY 'hr';
+GRANT ALL ON personal.* TO 'hr'@'localhost', 'hr'@'127.0.0.1', 'hr'@'::1';
+GRANT ALL ON handpunch.* TO 'hr'@'localhost', 'hr'@'127.0.0.1', 'hr'@'::1';
+
+USE personal;
+
+CREATE TABLE IF NOT EXISTS users (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY,
+  login VARCHAR(64) NOT NULL UNIQUE,
+  name VARCHAR(128) NOT NULL DEFAULT '',
+  roles VARCHAR(255) NOT NULL DEFAULT ''
+);
+INSERT IGNORE INTO users (id, login, name, roles) VALUES (1, 'admin', 'Administrator', 'admin,training');
+
+CREATE TABLE IF NOT EXISTS limits (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY,
+  client INT UNSIGNED NOT NULL,
+  vac INT UNSIGNED NOT NULL DEFAULT 0,
+  sick INT UNSIGNED NOT NULL DEFAULT 0,
+  date DATETIME NULL,
+  dateTo DATETIME NULL
+);
+
+CREATE TABLE IF NOT EXISTS print_records (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY,
+  type VARCHAR(64) NOT NULL DEFAULT '',
+  printId INT UNSIGNED NULL,
+  printCode VARCHAR(64) NOT NULL DEFAULT '',
+  userId INT UNSIGNED NULL,
+  date DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+CREATE TABLE IF NOT EXISTS county (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY,
+  name VARCHAR(128) NOT NULL DEFAULT ''
+);
