@@ -13,11 +13,9 @@ using System.Data.Sql;
 using System.Security.Cryptography;
 using System.Text;
 using CMN;
-using Clients;
 using System.Timers;
 using System.IO;
 using System.Linq;
-using CSConnection;
 using DBMapper;
 
 public class Global

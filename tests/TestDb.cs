@@ -26,9 +26,28 @@ static class TestDb
         p.DataBase = "personal";
         p.Port = TELBELIA.Environment.Current.DatabasePort;
         sql.database.General = p;
-        CMN.User.LoadUsers("select * from users", Conn, null);
+        foreach (string q in Seed.Split(new[] { ";\n" }, StringSplitOptions.RemoveEmptyEntries)) Exec(q);
+        NEW_EMP.ObjectsInit.Init();
         ready_ = true;
     }
+
+    // employees 1 and 2 work in departments 1 and 2; 3 applies to department 1
+    const string Seed = @"insert into departments (id, name, short_name) values (1, 'Personal Care', 'PCS'), (2, 'Day Care', 'DC'), (3, 'Training', 'TR');
+insert into employees (id, firstname, lastname, mi, ssn, phone, birthday, rate) values
+ (1, 'Ann', 'Smith', 'B', '111-11-1111', '555-1111', '1980-03-05', 12.5),
+ (2, 'Bob', 'Jones', '', '222-22-2222', '555-2222', '1990-12-20', 10),
+ (3, 'Cid', 'Adams', '', '333-33-3333', '555-3333', NULL, 9);
+insert into departmentenrolls (employee, department, start_date, end_date) values
+ (1, 1, '2020-01-01', NULL), (2, 2, '2021-06-01', NULL), (2, 1, '2019-01-01', '2019-12-31'), (3, 1, CURDATE() + INTERVAL 10 DAY, NULL);
+insert into charttypes (id, title, text_value, expire_date, expire_period, optional, permissions, sort) values
+ (1, 'CPR', 0, 1, 24, 0, '', 1), (2, 'License', 1, 1, NULL, 0, '', 2), (3, 'Background', 0, 0, NULL, 1, 'payroll', 3);
+insert into equipmenttypes (id, name) values (1, 'Keys'), (2, 'Laptop');
+insert into equipments (type, employee, date, dateto, comment) values (1, 1, '2024-01-02', '2025-01-02', 'front door');
+insert into training_types (id, name) values (1, 'Initial'), (2, 'In Service');
+insert into trainings (employee, title, date, initial, hours) values (1, 'First aid', '2024-05-01', 1, 90), (1, 'Safety', '2023-02-01', NULL, 60);
+insert into exam_types (id, name) values (1, 'Written');
+insert into exams (employee, type, title, date, score, pass) values (1, 1, 'Written', '2024-03-01', '90', 1), (1, NULL, 'Oral', '2022-01-01', NULL, NULL);
+insert into pssemployeeinfos (ssn, pss_visit, supervisory_visit, admin) values ('111-11-1111', 1, 0, 1)";
 
     public static IDbConnection Conn { get { return sql.database.General.Open; } }
 

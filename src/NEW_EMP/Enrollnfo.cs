@@ -1,0 +1,19 @@
+namespace NEW_EMP
+{
+    /// <summary>
+    /// A text about the employee's enrollment, with an editor for it
+    /// </summary>
+    public abstract class Enrollnfo
+    {
+        protected Employee emp_ = null;
+
+        public Enrollnfo(Employee emp)
+        {
+            emp_ = emp;
+        }
+
+        public abstract string Text { get; }
+
+        public abstract bool OpenEditor();
+    }
+}
