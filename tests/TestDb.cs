@@ -47,7 +47,25 @@ insert into training_types (id, name) values (1, 'Initial'), (2, 'In Service');
 insert into trainings (employee, title, date, initial, hours) values (1, 'First aid', '2024-05-01', 1, 90), (1, 'Safety', '2023-02-01', NULL, 60);
 insert into exam_types (id, name) values (1, 'Written');
 insert into exams (employee, type, title, date, score, pass) values (1, 1, 'Written', '2024-03-01', '90', 1), (1, NULL, 'Oral', '2022-01-01', NULL, NULL);
+insert into chartitems (type, employee, date, value, expired, required) values (1, 1, '2024-01-10', NULL, NULL, 0), (2, 1, '2023-05-05', 'L-55', '2027-05-05', 2);
 insert into pssemployeeinfos (ssn, pss_visit, supervisory_visit, admin) values ('111-11-1111', 1, 0, 1)";
+
+    // answers Ok to the next dialog that opens
+    public static void AcceptNextDialog()
+    {
+        var t = new System.Windows.Forms.Timer { Interval = 200 };
+        t.Tick += (s, e) =>
+        {
+            foreach (System.Windows.Forms.Form f in System.Windows.Forms.Application.OpenForms)
+            {
+                if (!f.Modal) continue;
+                t.Stop();
+                f.DialogResult = System.Windows.Forms.DialogResult.OK;
+                return;
+            }
+        };
+        t.Start();
+    }
 
     public static IDbConnection Conn { get { return sql.database.General.Open; } }
 

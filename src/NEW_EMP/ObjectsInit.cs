@@ -15,7 +15,7 @@ namespace NEW_EMP
             ret = ret && Department.Load(conn) && Employee.Load(conn) && DepartmentEnroll.Load(conn);
 
             List<IEmployeeItem> items = new List<IEmployeeItem>();
-            ret = ret && Equipment.Load(conn, items) && Training.Load(conn, items) && Exam.Load(conn, items);
+            ret = ret && ChartItem.Load(conn, items) && Equipment.Load(conn, items) && Training.Load(conn, items) && Exam.Load(conn, items);
             foreach (IEmployeeItem item in items)
             {
                 Employee emp = Employee.Get(item.EmployeeId);
