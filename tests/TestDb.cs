@@ -11,6 +11,7 @@ using System.Linq;
 static class TestDb
 {
     static bool ready_ = false;
+    public static Employees.HRApplicationService Service;
 
     public static void Init()
     {
@@ -18,14 +19,8 @@ static class TestDb
         string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "environment.cfg");
         string port = Environment.GetEnvironmentVariable("ENTERPRISE_TEST_DB_PORT") ?? "3307";
         File.WriteAllLines(path, File.ReadAllLines(path).Select(l => l.StartsWith("database_port=") ? "database_port=" + port : l));
-        TELBELIA.Environment.Initialize();
-        sql.MySqlDatabase p = new sql.MySqlDatabase();
-        p.Server = TELBELIA.Environment.Current.DatabaseHost;
-        p.Password = TELBELIA.Environment.Current.DatabasePassword;
-        p.User = TELBELIA.Environment.Current.DatabaseUser;
-        p.DataBase = "personal";
-        p.Port = TELBELIA.Environment.Current.DatabasePort;
-        sql.database.General = p;
+        Service = new Employees.HRApplicationService();
+        Service.Initialize();
         foreach (string q in Seed.Split(new[] { ";\n" }, StringSplitOptions.RemoveEmptyEntries)) Exec(q);
         NEW_EMP.ObjectsInit.Init();
         ready_ = true;
@@ -48,6 +43,7 @@ insert into trainings (employee, title, date, initial, hours) values (1, 'First 
 insert into exam_types (id, name) values (1, 'Written');
 insert into exams (employee, type, title, date, score, pass) values (1, 1, 'Written', '2024-03-01', '90', 1), (1, NULL, 'Oral', '2022-01-01', NULL, NULL);
 insert into chartitems (type, employee, date, value, expired, required) values (1, 1, '2024-01-10', NULL, NULL, 0), (2, 1, '2023-05-05', 'L-55', '2027-05-05', 2);
+insert into employeeroles (EmployeeId, SFCGAid, PCSAid) values (1, 1, 1);
 insert into pssemployeeinfos (ssn, pss_visit, supervisory_visit, admin) values ('111-11-1111', 1, 0, 1)";
 
     // answers Ok to the next dialog that opens

@@ -1,6 +1,5 @@
 using sql;
 using TELBELIA.Persistence.Facade.Common;
-using TELBELIA.DomainModel.Common;
 
 using Personal = NEW_EMP;
 namespace Employees {
