@@ -162,3 +162,141 @@ CREATE TABLE IF NOT EXISTS employeeroles (
   PCSSV TINYINT(1) NOT NULL DEFAULT 0,
   PCSAdmin TINYINT(1) NOT NULL DEFAULT 0
 );
+
+-- Acroprint's data, imported from its Access files (dbid: the arx_files row)
+CREATE TABLE IF NOT EXISTS arx_files (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY,
+  filename VARCHAR(255) NOT NULL,
+  changed DATETIME NULL
+);
+
+CREATE TABLE IF NOT EXISTS arx_payperiods (
+  dbid INT UNSIGNED NOT NULL,
+  payperiodid INT UNSIGNED NOT NULL,
+  PeriodStart DATETIME NULL,
+  PeriodEnd DATETIME NULL,
+  PRIMARY KEY (dbid, payperiodid)
+);
+
+CREATE TABLE IF NOT EXISTS arx_employees (
+  dbid INT UNSIGNED NOT NULL,
+  employeeid INT UNSIGNED NOT NULL,
+  Lastname VARCHAR(64) NULL,
+  Firstname VARCHAR(64) NULL,
+  MI VARCHAR(8) NULL,
+  HireDate DATETIME NULL,
+  Badge VARCHAR(32) NULL,
+  PRIMARY KEY (dbid, employeeid)
+);
+
+CREATE TABLE IF NOT EXISTS arx_timecards (
+  dbid INT UNSIGNED NOT NULL,
+  timecardid INT UNSIGNED NOT NULL,
+  employeeid INT UNSIGNED NOT NULL,
+  payperiodid INT UNSIGNED NOT NULL,
+  editreghours INT NOT NULL DEFAULT 0,
+  editot1hours INT NOT NULL DEFAULT 0,
+  editot2hours INT NOT NULL DEFAULT 0,
+  PRIMARY KEY (dbid, timecardid)
+);
+
+CREATE TABLE IF NOT EXISTS arx_transactions (
+  dbid INT UNSIGNED NOT NULL,
+  transactionid INT UNSIGNED NOT NULL,
+  timecardid INT UNSIGNED NOT NULL,
+  transdatetime DATETIME NOT NULL,
+  transtype INT UNSIGNED NOT NULL DEFAULT 0,
+  transstate INT UNSIGNED NOT NULL DEFAULT 0,
+  transhours INT UNSIGNED NOT NULL DEFAULT 0,
+  transsource INT UNSIGNED NOT NULL DEFAULT 0,
+  comment VARCHAR(255) NULL,
+  isdst TINYINT(1) NULL,
+  PRIMARY KEY (dbid, transactionid)
+);
+
+-- links of employees to Acroprint employees from a pay period on
+CREATE TABLE IF NOT EXISTS importkeys (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY,
+  arx_id INT UNSIGNED NOT NULL,
+  employee INT UNSIGNED NOT NULL,
+  period INT UNSIGNED NOT NULL,
+  name VARCHAR(255) NOT NULL DEFAULT '',
+  hiredate DATETIME NULL
+);
+
+CREATE TABLE IF NOT EXISTS payrolls (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY,
+  employee INT UNSIGNED NOT NULL,
+  start_date DATE NOT NULL,
+  end_date DATE NOT NULL,
+  reg INT NOT NULL DEFAULT 0,
+  badge VARCHAR(32) NULL,
+  rate FLOAT NULL
+);
+
+CREATE TABLE IF NOT EXISTS lunchrecords (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY,
+  employee INT UNSIGNED NOT NULL,
+  date DATE NOT NULL,
+  minutes INT UNSIGNED NOT NULL DEFAULT 0
+);
+
+CREATE TABLE IF NOT EXISTS timerecords (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY,
+  employee INT UNSIGNED NOT NULL,
+  time DATETIME NOT NULL,
+  type INT UNSIGNED NULL,
+  source INT UNSIGNED NULL,
+  state INT UNSIGNED NULL,
+  hours INT UNSIGNED NULL,
+  code VARCHAR(64) NOT NULL DEFAULT '',
+  location INT NULL,
+  comment VARCHAR(255) NULL,
+  dst TINYINT(1) NULL,
+  signature MEDIUMTEXT NULL,
+  note VARCHAR(255) NULL
+);
+
+CREATE TABLE IF NOT EXISTS handpunchusers (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY,
+  location INT NOT NULL,
+  ssn VARCHAR(16) NOT NULL,
+  code VARCHAR(32) NOT NULL DEFAULT '',
+  template TEXT NULL
+);
+
+CREATE TABLE IF NOT EXISTS handpunch_signs (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY,
+  employee INT UNSIGNED NOT NULL,
+  daterec DATETIME NOT NULL,
+  location INT NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS signs (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY,
+  employee INT UNSIGNED NOT NULL,
+  type TINYINT(1) NOT NULL DEFAULT 1,
+  signature MEDIUMTEXT NULL,
+  location INT NULL,
+  time DATETIME NULL,
+  daterec DATETIME NOT NULL,
+  note VARCHAR(255) NULL
+);
+
+-- the cloud of the hand punch clocks
+CREATE TABLE IF NOT EXISTS handpunch.signs (
+  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY,
+  ssn VARCHAR(16) NOT NULL,
+  tm DATETIME NOT NULL,
+  location INT NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS handpunch.employees (
+  Location INT NOT NULL,
+  SSN VARCHAR(16) NOT NULL,
+  Code VARCHAR(32) NULL,
+  Firstname VARCHAR(64) NULL,
+  Lastname VARCHAR(64) NULL,
+  Template TEXT NULL,
+  PRIMARY KEY (Location, SSN)
+);

@@ -1,5 +1,4 @@
 using System;
-using StatesLib;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;

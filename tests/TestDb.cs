@@ -44,6 +44,18 @@ insert into exam_types (id, name) values (1, 'Written');
 insert into exams (employee, type, title, date, score, pass) values (1, 1, 'Written', '2024-03-01', '90', 1), (1, NULL, 'Oral', '2022-01-01', NULL, NULL);
 insert into chartitems (type, employee, date, value, expired, required) values (1, 1, '2024-01-10', NULL, NULL, 0), (2, 1, '2023-05-05', 'L-55', '2027-05-05', 2);
 insert into employeeroles (EmployeeId, SFCGAid, PCSAid) values (1, 1, 1);
+insert into arx_files (id, filename, changed) values (1, 'data1.mdb', '2026-02-01');
+insert into arx_payperiods (dbid, payperiodid, PeriodStart, PeriodEnd) values (1, 10, '2026-01-04', '2026-01-17'), (1, 11, '2026-01-18', '2026-01-31');
+insert into arx_employees (dbid, employeeid, Lastname, Firstname, MI, HireDate, Badge) values (1, 500, 'Smith', 'Ann', 'B', '2020-01-01', 'B500'), (1, 501, 'Jones', 'Bob', '', '2021-06-01', 'B501');
+insert into arx_timecards (dbid, timecardid, employeeid, payperiodid, editreghours) values (1, 900, 500, 10, 480), (1, 901, 500, 11, 0), (1, 902, 501, 10, 0);
+insert into arx_transactions (dbid, transactionid, timecardid, transdatetime, transtype) values
+ (1, 7000, 900, '2026-01-05 08:00', 1), (1, 7001, 900, '2026-01-05 16:00', 2), (1, 7002, 901, '2026-01-19 08:00', 1), (1, 7003, 902, '2026-01-06 09:00', 1);
+insert into importkeys (arx_id, employee, period, name) values (500, 1, 10, 'Smith, Ann B'), (501, 2, 10, 'Jones, Bob'), (501, 3, 11, 'Jones, Bob');
+insert into payrolls (employee, start_date, end_date, reg) values (1, '2026-01-04', '2026-01-17', -90);
+insert into timerecords (employee, time, code, comment) values (1, '2026-01-05 16:30', 'arx01-05-2026_7001', 'left late');
+insert into handpunch_signs (employee, daterec, location) values (1, '2026-01-06 08:05', 1);
+insert into handpunch.signs (ssn, tm, location) values ('111-11-1111', '2026-01-07 08:10', 100);
+insert into signs (employee, type, location, daterec) values (1, 1, 2, '2026-01-08 09:00');
 insert into pssemployeeinfos (ssn, pss_visit, supervisory_visit, admin) values ('111-11-1111', 1, 0, 1)";
 
     // answers Ok to the next dialog that opens

@@ -9,6 +9,7 @@ using Common;
 using Staff;
 using Sql;
 using NEW_EMP;
+using Utils.UI;
 
 namespace Acroprint
 {

@@ -37,7 +37,7 @@ namespace CMN
 
         public void CloneFrom(T item)
         {
-            values_ = new Dictionary<string, object>(item.values_);
+            values_ = new Dictionary<string, object>(item.values_, StringComparer.OrdinalIgnoreCase);
             id_ = item.id_;
         }
 

@@ -22,7 +22,7 @@ namespace CMN
         }
 
         protected uint id_ = 0;
-        protected Dictionary<string, object> values_ = new Dictionary<string, object>();
+        protected Dictionary<string, object> values_ = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
         public uint Id { get { return id_; } }
 

@@ -21,7 +21,7 @@ namespace NEW_EMP
                 Employee emp = Employee.Get(item.EmployeeId);
                 if (emp != null) emp.DateItems.AddItem(item as IDateItem);
             }
-            return ret;
+            return ret && ARX.ImportKey.Load(conn) && PAY.Payroll.Load(conn);
         }
     }
 }

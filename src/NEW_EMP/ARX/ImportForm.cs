@@ -84,7 +84,8 @@ namespace NEW_EMP.ARX
 
         private void ARXKeyForm_Load_1(object sender, EventArgs e)
         {
-
+            cobPeriods.DisplayMember = "Info";
+            cobPeriods.DataSource = Period.Periods;
         }
 
         private void teSearch_TextChanged(object sender, EventArgs e)

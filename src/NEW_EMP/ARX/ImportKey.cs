@@ -75,7 +75,7 @@ namespace NEW_EMP.ARX
             foreach (ImportKey key in d.Values)
             {
                 if (key.Period > period) continue;
-                if (k == null || k.Period > key.Period)
+                if (k == null || k.Period < key.Period)
                 {
                     k = key; 
                 }

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using CMN;
-using utils;
 
-using GC = TELBELIADataLib.GenericClasses;
 
 using NEW_EMP.ARX;
 
