@@ -38,7 +38,7 @@ namespace Reports
 			get
 			{
 				List<Badge35225> list = new List<Badge35225>();
-				DirectoryInfo di = new DirectoryInfo(@"\\fileserver.example\staff_photo\\badges35225\");
+				DirectoryInfo di = new DirectoryInfo(Path(""));
 
 				if (di.Exists)
 				{
@@ -95,7 +95,7 @@ namespace Reports
 
 		public static string Path(string filename)
 		{
-			return @"\\fileserver.example\staff_photo\\badges35225\" + filename;
+			return System.IO.Path.Combine(TELBELIA.Environment.Current.PhotoFolder, "badges35225", filename);
 		}
 
 		public void Init(string filename)

@@ -11,7 +11,7 @@ namespace Reports
 	{
 		public static Image BadgePage35225(Badge35225 badge, Employee[] list, int start, string title)
 		{
-			Image img = new Bitmap(2550, 3300, PixelFormat.Format16bppRgb555);
+			Image img = new Bitmap(2550, 3300, PixelFormat.Format24bppRgb);
 			(img as Bitmap).SetResolution(300, 300);
 			Graphics g = Graphics.FromImage(img);
 

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using TELBELIA.Report.PrintService.Common;
 using CMN;
+using Employees.DataModel.Reports;
 
 namespace NEW_EMP.Reports
 {
@@ -13,8 +15,9 @@ namespace NEW_EMP.Reports
         }
 
         private uint department_ = 0;
+        private SortingModel sort_ = null;
 
-        public EnrollReport(uint dep) { department_ = dep; }
+        public EnrollReport(uint dep, SortingModel sort) { department_ = dep; sort_ = sort; }
 
         public override void Create()
         {
@@ -55,6 +58,7 @@ namespace NEW_EMP.Reports
             foreach (DateTime d in datesList)
                 foreach (Employee e in dates[d])
                     all.Add(e, d);
+            all = ReportSort.Order(all.Keys, e => all[e], sort_).ToDictionary(e => e, e => all[e]);
 
             int rws = 50;
             int pgs = all.Count / rws;

@@ -9,11 +9,8 @@ using System.Runtime.InteropServices;
 
 using TELBELIA.Report.PrintService.Common;
 
-using utils;
 
-using CMN = DBMapper;
 using System.Reflection;
-using Microsoft.Office.Interop.Word;
 
 namespace NEW_EMP.Reports
 {

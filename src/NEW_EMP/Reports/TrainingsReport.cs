@@ -58,6 +58,15 @@ namespace NEW_EMP.Reports
             excelWorksheet.get_Range("A1", "E1").EntireColumn.AutoFit();
         }
 
+        // the rows InExcel writes, into the file or one the user names
+        public void TrainingInCSV(string path = null)
+        {
+            List<string[]> rows = new List<string[]>();
+            rows.Add(new string[] { "", "Date", "Type", "Hours", "Title" });
+            rows.AddRange(Records);
+            WriteCSV(path, rows);
+        }
+
         private List<string[]> Records
         {
             get
