@@ -23,7 +23,9 @@ namespace CoolPrintPreview
             {
                 PrintDialog dlg = new PrintDialog();
                 dlg.Document = Document;
-                if (dlg.ShowDialog() == DialogResult.OK) Document.Print();
+                if (dlg.ShowDialog() != DialogResult.OK) return;
+                Document.PrintController = new StandardPrintController(); // the preview leaves its own
+                Document.Print();
             });
             tools.Items.Add("Previous", null, (s, e) => { if (preview_.StartPage > 0) preview_.StartPage--; });
             tools.Items.Add("Next", null, (s, e) => preview_.StartPage++);

@@ -255,6 +255,7 @@ namespace NEW_EMP
                 else
                 {
                     Logger.Trace("default");
+                    gv_["ccDate", n].Value = gv_["ccValue", n].Value = gv_["ccExpired", n].Value = null;
                     gv_["cRequired", n].Value = type.Optional ? "Optional( default)" : "Required( default)";
                     gv_.Rows[n].DefaultCellStyle.BackColor = type.Optional ? Color.Gray : Color.LightGreen;
                 }

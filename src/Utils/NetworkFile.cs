@@ -184,6 +184,7 @@ namespace Utils
             Text = "Scanned Files";
             list_.Width = 400;
             list_.Height = 250;
+            list_.CheckOnClick = true;
             DirectoryInfo di = new DirectoryInfo(TELBELIA.Environment.Current.ScannerFolder);
             if (di.Exists)
             {

@@ -41,16 +41,11 @@ namespace TELBELIA.Report.PrintService.Common
         public void Preview()
         {
             Make();
+            DefaultPageSettings.Landscape = Landscape;
             CoolPrintPreview.CoolPrintPreviewDialog dlg = new CoolPrintPreview.CoolPrintPreviewDialog();
             dlg.Document = this;
             dlg.WindowState = FormWindowState.Maximized;
             dlg.ShowDialog();
-        }
-
-        protected override void OnQueryPageSettings(QueryPageSettingsEventArgs e)
-        {
-            e.PageSettings.Landscape = Landscape;
-            base.OnQueryPageSettings(e);
         }
 
         protected override void OnBeginPrint(PrintEventArgs e)
@@ -61,7 +56,24 @@ namespace TELBELIA.Report.PrintService.Common
 
         protected override void OnPrintPage(PrintPageEventArgs e)
         {
-            if (printed_ < pages_.Count) pages_[printed_].Table.Draw(e.Graphics, e.MarginBounds);
+            // the preview's page may be narrower than the margins say
+            RectangleF clip = e.Graphics.VisibleClipBounds;
+            RectangleF area = clip.IsEmpty ? (RectangleF)e.MarginBounds : RectangleF.Intersect(e.MarginBounds, clip);
+            if (printed_ < pages_.Count)
+            {
+                // drawn into an image first: Mono's PostScript printing misplaces text in layout rectangles
+                using (Bitmap page = new Bitmap((int)area.Width * 2, (int)area.Height * 2))
+                {
+                    page.SetResolution(100, 100);
+                    using (Graphics g = Graphics.FromImage(page))
+                    {
+                        g.Clear(Color.White);
+                        g.ScaleTransform(2, 2);
+                        pages_[printed_].Table.Draw(g, new RectangleF(0, 0, area.Width, area.Height));
+                    }
+                    e.Graphics.DrawImage(page, area);
+                }
+            }
             printed_++;
             e.HasMorePages = printed_ < pages_.Count;
         }
