@@ -36,7 +36,8 @@ namespace Reports
 
 		protected override void OnPrintPage(PrintPageEventArgs e)
 		{
-			e.Graphics.DrawImage(list_[curpage_ - 1], 0, 0);
+			Image img = list_[curpage_ - 1];
+			e.Graphics.DrawImage(img, 0, 0, img.Width * 100f / img.HorizontalResolution, img.Height * 100f / img.VerticalResolution);
 
 			if (curpage_ < list_.Length)
 			{
