@@ -27,7 +27,7 @@ static class TestDb
     }
 
     // employees 1 and 2 work in departments 1 and 2; 3 applies to department 1
-    const string Seed = @"insert into departments (id, name, short_name) values (1, 'Personal Care', 'PCS'), (2, 'Day Care', 'DC'), (3, 'Training', 'TR');
+    const string Seed = @"insert into departments (id, name) values (1, 'Personal Care'), (2, 'Day Care'), (3, 'Training');
 insert into employees (id, firstname, lastname, mi, ssn, phone, birthday, rate) values
  (1, 'Ann', 'Smith', 'B', '111-11-1111', '555-1111', '1980-03-05', 12.5),
  (2, 'Bob', 'Jones', '', '222-22-2222', '555-2222', '1990-12-20', 10),

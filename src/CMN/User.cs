@@ -16,7 +16,6 @@ namespace CMN
         public string Login { get { return getString("login"); } }
 
         public bool HasAdmin { get { return HasRole("admin"); } }
-        public bool HasDeveloper { get { return HasRole("developer"); } }
 
         public bool HasRole(string role)
         {

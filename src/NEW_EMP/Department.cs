@@ -10,7 +10,6 @@ namespace NEW_EMP
         public static Dict_t Deps { get; private set; } = new Dict_t();
 
         public string Name { get { return getString("name"); } }
-        public string ShortName { get { return getString("short_name"); } }
 
         public static bool Load(IDbConnection conn)
         {

@@ -20,7 +20,6 @@ namespace TELBELIA.Report.PrintService.Common
 
         public abstract string Name { get; }
         public bool Landscape { get; set; }
-        public List<Page> Pages { get { return pages_; } }
 
         public abstract void Create();
 
@@ -177,8 +176,6 @@ namespace TELBELIA.Report.PrintService.Common
 
         private List<Row> rows_ = new List<Row>();
         private Dictionary<int, Column.SizePolicy> policies_ = new Dictionary<int, Column.SizePolicy>();
-
-        public List<Row> Rows { get { return rows_; } }
 
         Row NewRow(params Cell[] cells)
         {
