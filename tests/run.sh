@@ -19,7 +19,8 @@ mariadbd --no-defaults --datadir=$db/data --socket=$db/sock --port=$port --bind-
 for i in $(seq 60); do mariadb-admin --no-defaults -S $db/sock -uroot ping >/dev/null 2>&1 && break; sleep 1; done
 mariadb --no-defaults -S $db/sock -uroot < db/schema.sql || { cat $db/log; exit 1; }
 export ENTERPRISE_TEST_DB_PORT=$port
-xvfb-run -a dotnet test tests/Enterprise.Tests.csproj --logger "console;verbosity=normal" "$@"
-status=$?
+xvfb-run -a dotnet test tests/Enterprise.Tests.csproj --logger "console;verbosity=normal" "$@" 2>&1 | tee $db/test.log
+status=${PIPESTATUS[0]}
+echo "$(grep -oP '^\s+Passed: \K\d+' $db/test.log || echo 0) passed, $(grep -oP '^\s+Failed: \K\d+' $db/test.log || echo 0) failed"
 kill "$(cat $db/pid)" 2>/dev/null
 exit $status
