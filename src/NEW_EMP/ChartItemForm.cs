@@ -6,7 +6,7 @@ namespace NEW_EMP
     /// <summary>
     /// Edits a chart item: its date, value and expiry as its type has them. Ok saves, Delete answers Abort
     /// </summary>
-    public class ChartItemForm : Form
+    public class ChartItemForm : Utils.Dialog.AskForm
     {
         private ChartItem item_;
         private DateTimePicker date_ = new DateTimePicker();
@@ -17,13 +17,7 @@ namespace NEW_EMP
         {
             item_ = item;
             Text = item.Type.Title;
-            AutoSize = true;
-            AutoSizeMode = AutoSizeMode.GrowAndShrink;
-            StartPosition = FormStartPosition.CenterParent;
-            TableLayoutPanel tlp = new TableLayoutPanel();
-            tlp.AutoSize = true;
-            tlp.Dock = DockStyle.Fill;
-            Controls.Add(tlp);
+            TableLayoutPanel tlp = TableLayout();
 
             date_.Format = expires_.Format = DateTimePickerFormat.Short;
             date_.ShowCheckBox = expires_.ShowCheckBox = true;

@@ -7,7 +7,8 @@ namespace Utils.Dialog
     /// </summary>
     public class AskForm : Form
     {
-        protected void Build(Control editor)
+        // the form sized to a table that fills it
+        protected TableLayoutPanel TableLayout()
         {
             AutoSize = true;
             AutoSizeMode = AutoSizeMode.GrowAndShrink;
@@ -16,6 +17,12 @@ namespace Utils.Dialog
             tlp.AutoSize = true;
             tlp.Dock = DockStyle.Fill;
             Controls.Add(tlp);
+            return tlp;
+        }
+
+        protected void Build(Control editor)
+        {
+            TableLayoutPanel tlp = TableLayout();
             editor.Dock = DockStyle.Fill;
             tlp.Controls.Add(editor, 0, 0);
             tlp.SetColumnSpan(editor, 2);
