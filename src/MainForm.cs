@@ -72,6 +72,7 @@ namespace Employees
 
             DataGridView exams = Grid("gvExams", "ceDate", "Date", "ceTitle", "Exam", "ceScore", "Score", "cePass", "Result");
             DataGridView trainings = Grid("gvTrainings", "ctDate", "Date", "ctType", "Type", "ctHours", "Hours", "ctTitle", "Training");
+            exams.AllowUserToAddRows = trainings.AllowUserToAddRows = true;
             exams_ = new EmployeeExamsWidget(exams, trainings);
             SplitContainer split = new SplitContainer() { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal };
             split.Panel1.Controls.Add(exams);

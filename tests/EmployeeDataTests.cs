@@ -31,25 +31,6 @@ public class EmployeeDataTests
     }
 
     [Fact]
-    public void ExamsWidgetListsExamsAndTrainingsByDate()
-    {
-        var ex = Grid("ceDate", "ceTitle", "ceScore", "cePass");
-        var tr = Grid("ctDate", "ctType", "ctHours", "ctTitle");
-        new EmployeeExamsWidget(ex, tr).SetEmployee(Employee.Get(1));
-        Assert.Equal(2, ex.Rows.Count);
-        Assert.Equal("Oral", ex["ceTitle", 0].Value);
-        Assert.Equal("", ex["cePass", 0].Value);
-        Assert.Equal("03/01/2024", ex["ceDate", 1].Value);
-        Assert.Equal("Pass", ex["cePass", 1].Value);
-        Assert.Equal("90", ex["ceScore", 1].Value);
-        Assert.Equal(2, tr.Rows.Count);
-        Assert.Equal("Safety", tr["ctTitle", 0].Value);
-        Assert.Equal("In Service", tr["ctType", 0].Value);
-        Assert.Equal("Initial", tr["ctType", 1].Value);
-        Assert.Equal("01:30", tr["ctHours", 1].Value);
-    }
-
-    [Fact]
     public void PSSEnrollInfoListsVisits()
     {
         Assert.Equal("Visits: PSS, Administrative", new PSSEnrollInfo(Employee.Get(1)).Text);

@@ -58,8 +58,8 @@ insert into handpunch.signs (ssn, tm, location) values ('111-11-1111', '2026-01-
 insert into signs (employee, type, location, daterec) values (1, 1, 2, '2026-01-08 09:00');
 insert into pssemployeeinfos (ssn, pss_visit, supervisory_visit, admin) values ('111-11-1111', 1, 0, 1)";
 
-    // answers Ok to the next dialog that opens, after filling it
-    public static void AcceptNextDialog(Action<System.Windows.Forms.Form> fill = null)
+    // answers Ok (or the answer given) to the next dialog that opens, after filling it
+    public static void AcceptNextDialog(Action<System.Windows.Forms.Form> fill = null, System.Windows.Forms.DialogResult answer = System.Windows.Forms.DialogResult.OK)
     {
         var t = new System.Windows.Forms.Timer { Interval = 200 };
         t.Tick += (s, e) =>
@@ -69,7 +69,7 @@ insert into pssemployeeinfos (ssn, pss_visit, supervisory_visit, admin) values (
                 if (!f.Modal) continue;
                 t.Stop();
                 if (fill != null) fill(f);
-                f.DialogResult = System.Windows.Forms.DialogResult.OK;
+                f.DialogResult = answer;
                 return;
             }
         };
