@@ -97,9 +97,11 @@ CREATE TABLE IF NOT EXISTS equipments (
 );
 
 CREATE TABLE IF NOT EXISTS training_types (
-  id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY,
+  id INT UNSIGNED PRIMARY KEY,
   name VARCHAR(128) NOT NULL DEFAULT ''
 );
+-- a training's `initial` holds its type: none (type 0) is an in-service training
+INSERT IGNORE INTO training_types (id, name) VALUES (0, 'In Service'), (1, 'Initial');
 
 CREATE TABLE IF NOT EXISTS trainings (
   id INT UNSIGNED AUTO_INCREMENT PRIMARY KEY,

@@ -87,9 +87,10 @@ public class MainFormTests
         Assert.Equal("06/01/2026", ex["ceDate", 0].Value);
         Assert.Equal("Written", ex["ceTitle", 0].Value);
         Assert.Equal(1, ex.NewRowIndex);
-        AnswerTypeAndDate(1, new DateTime(2026, 7, 2));
+        AnswerTypeAndDate(0, new DateTime(2026, 7, 2));
         DoubleClick(tr, "ctDate", tr.NewRowIndex);
         Assert.Equal("In Service", tr["ctTitle", 0].Value);
+        Assert.Equal("In Service", tr["ctType", 0].Value);
         Assert.Equal(1, tr.NewRowIndex);
         form.Close();
 
@@ -102,7 +103,7 @@ public class MainFormTests
         Training.LoadList(CMN.DB.QueryCommand("select * from trainings where employee = 2", TestDb.Conn), trainings);
         Assert.Equal(new DateTime(2026, 7, 2), trainings.Single().Date);
         Assert.Equal("In Service", trainings.Single().Title);
-        Assert.Equal(2u, trainings.Single().Type);
+        Assert.Equal(0u, trainings.Single().Type);
     }
 
     [Fact]

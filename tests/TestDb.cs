@@ -38,7 +38,6 @@ insert into charttypes (id, title, text_value, expire_date, expire_period, optio
  (1, 'CPR', 0, 1, 24, 0, '', 1), (2, 'License', 1, 1, NULL, 0, '', 2), (3, 'Background', 0, 0, NULL, 1, 'payroll', 3);
 insert into equipmenttypes (id, name) values (1, 'Keys'), (2, 'Laptop');
 insert into equipments (type, employee, date, dateto, comment) values (1, 1, '2024-01-02', '2025-01-02', 'front door');
-insert into training_types (id, name) values (1, 'Initial'), (2, 'In Service');
 insert into trainings (employee, title, date, initial, hours) values (1, 'First aid', '2024-05-01', 1, 90), (1, 'Safety', '2023-02-01', NULL, 60);
 insert into exam_types (id, name) values (1, 'Written');
 insert into exams (employee, type, title, date, score, pass) values (1, 1, 'Written', '2024-03-01', '90', 1), (1, NULL, 'Oral', '2022-01-01', NULL, NULL);
