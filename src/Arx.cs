@@ -75,6 +75,7 @@ public class arx_file : DBItem<arx_file>
                         if (!ret) Logger.Trace("Error");
                         if (!ret) break;
                     }
+                    if (!ret) break;
                 }
             }
         }

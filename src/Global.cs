@@ -185,10 +185,10 @@ public class Global
     public static bool InitDictionaries(IDbConnection conn, IDbTransaction tran, List<string> ls)
     {
         bool ret = true;
-        if (ls.Count == 0 || ls.Contains("users")) ret = CMN.User.LoadUsers("select * from users", conn, tran);
-        if (ls.Count == 0 || ls.Contains("chart_types")) ret = NEW_EMP.ChartType.Load(conn);
-        if (ls.Count == 0 || ls.Contains("equipment_types")) ret = NEW_EMP.EquipmentType.Load(conn);
-        if (ls.Count == 0 || ls.Contains("languages")) ret = NEW_EMP.Language.Load(conn);
+        if (ls.Count == 0 || ls.Contains("users")) ret = CMN.User.LoadUsers("select * from users", conn, tran) && ret;
+        if (ls.Count == 0 || ls.Contains("chart_types")) ret = NEW_EMP.ChartType.Load(conn) && ret;
+        if (ls.Count == 0 || ls.Contains("equipment_types")) ret = NEW_EMP.EquipmentType.Load(conn) && ret;
+        if (ls.Count == 0 || ls.Contains("languages")) ret = NEW_EMP.Language.Load(conn) && ret;
         return ret;
     }
     public static bool InitDictionaries(IDbConnection conn, IDbTransaction tran)
@@ -207,6 +207,7 @@ public class Global
     }
     public static float ToSingle(string s)
     {
+        if (s == null || s.Length == 0) return 0;
         s = s.Replace(".", nfi.NumberDecimalSeparator);
         s = s.Replace(",", nfi.NumberDecimalSeparator);
         float ret = Convert.ToSingle(s, nfi);

@@ -56,7 +56,7 @@ public class SqlMacros
             }
             else
             {
-                s = string.Format("{0}", value);
+                s = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}", value);
             }
         }
         return s;
@@ -76,11 +76,11 @@ public class SqlMacros
             {
                 case TableFormat.Type.Int:
                 case TableFormat.Type.Long:
-                    s = string.Format("{0}", value);
+                    s = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}", value);
                     break;
                 case TableFormat.Type.Str:
                 case TableFormat.Type.DateTime:
-                    s = string.Format("'{0}'", string.Format("{0}", value).Replace("\\", "\\\\").Replace("'", "\\'"));
+                    s = value is DateTime || value is DTime ? SqlValue(value) : string.Format("'{0}'", string.Format("{0}", value).Replace("\\", "\\\\").Replace("'", "\\'"));
                     break;
             }
         }
@@ -92,7 +92,7 @@ public class SqlMacros
             }
             else 
             {
-                s = string.Format("{0}", value);
+                s = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}", value);
             }
         }
         return s;

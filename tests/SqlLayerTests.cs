@@ -74,6 +74,12 @@ public class SqlLayerTests
         var format = new DataModel.TableFormat();
         format.FieldTypes["n"] = DataModel.TableFormat.Type.Str;
         Assert.Equal("'4'", SqlMacros.SqlValue(4, "n", format));
+        format.FieldTypes["d"] = DataModel.TableFormat.Type.DateTime;
+        Assert.Equal("'2026-02-03 04:05:06'", SqlMacros.SqlValue(new DateTime(2026, 2, 3, 4, 5, 6), "d", format));
+        var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+        System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try { Assert.Equal("update t set x=1.5 where id = 3", SqlMacros.UpdateQuery("t", new Dictionary<string, object> { { "x", 1.5 } }, 3, "id")); }
+        finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
     }
 
     [Fact]

@@ -57,12 +57,16 @@ namespace NEW_EMP
 
             try
 			{
-				IDataReader reader = cmd.ExecuteReader();
-				loaded = ReadList(reader, result);
+				using (IDataReader reader = cmd.ExecuteReader())
+					loaded = ReadList(reader, result);
 			}
 			catch (Exception)
 			{
 				loaded = false;
+			}
+			finally
+			{
+				cmd.Dispose();
 			}
 			return loaded;
 		}

@@ -42,6 +42,7 @@ namespace sql
             {
                 if (conn_ == null || conn_.State != ConnectionState.Open)
                 {
+                    if (conn_ != null) conn_.Dispose();
                     conn_ = MySqlConnector.Connect(Server, Port, DataBase, User, Password);
                 }
                 return conn_;

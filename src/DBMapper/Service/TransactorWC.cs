@@ -45,7 +45,7 @@ namespace DBMapper.Service
             List<object> values = new List<object>();
             string set = Mapping<T>.Assign(item, Array.ConvertAll(fields, f => typeof(T).GetProperty(Mapping<T>.Column(f))), ", ", values);
             string where = Mapping<T>.Assign(item, Mapping<T>.Keys, " AND ", values);
-            Mapping<T>.Command(conn, tran, "UPDATE " + Mapping<T>.Table + " SET " + set + " WHERE " + where, values).ExecuteNonQuery();
+            using (IDbCommand cmd = Mapping<T>.Command(conn, tran, "UPDATE " + Mapping<T>.Table + " SET " + set + " WHERE " + where, values)) cmd.ExecuteNonQuery();
         }
     }
 }

@@ -66,8 +66,8 @@ namespace NEW_EMP.ARX
                 }
             }     
             if (mine.Count > 0) employees_.AddRange(mine);
-            if (clast.Count > 0) employees_.AddRange(clast);
             if (cexact.Count > 0) employees_.AddRange(cexact);
+            if (clast.Count > 0) employees_.AddRange(clast);
             if (coth.Count > 0) employees_.AddRange(coth);
             
 

@@ -111,6 +111,7 @@ namespace NEW_EMP.ARX
         public static bool Load(System.Data.IDbConnection conn)
         {
             arxkeys_.Clear();
+            empkeys_.Clear();
             List_t l = new List_t();
             bool ok = LoadList(DB.QueryCommand("select * from " + DBItem<ImportKey>.DBTable, conn, null), l);
             if (ok)

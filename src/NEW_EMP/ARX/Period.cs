@@ -40,7 +40,7 @@ namespace NEW_EMP.ARX
 
         frm.Show();
 
-        LoadMultiplyEntries(Adapt.Open, list, frm);
+        if (!LoadMultiplyEntries(Adapt.Open, list, frm)) periods_ = null;
 
         frm.Stop();
 
@@ -150,7 +150,7 @@ namespace NEW_EMP.ARX
     public DBItem<TimeCard>.Dict_t TimeCards { get { return timecards_; } }
     public DBItem<Transaction>.Dict_t GetTransactions(uint arxemployee) { return transactions_.ContainsKey(arxemployee) ? transactions_[arxemployee] : new DBItem<Transaction>.Dict_t(); }
 
-    public static List<Period> Periods { get { return periods_.OrderByDescending(x => x.Key).Select(x => x.Value).ToList(); } }
+    public static List<Period> Periods { get { return periods_ == null ? new List<Period>() : periods_.OrderByDescending(x => x.Key).Select(x => x.Value).ToList(); } }
 
      public static DBItem<Transaction>.List_t TransactionsForEmployee(uint employee, uint period)
     {

@@ -30,8 +30,9 @@ namespace TELBELIA.Persistence.Facade.Personal
         {
             if (roles_ == null)
             {
-                roles_ = new Dictionary<int, EmployeeRole>();
-                foreach (EmployeeRole r in DBMapper.BaseFacadeWC<EmployeeRole>.Instance.List(conn)) roles_[r.EmployeeId] = r;
+                Dictionary<int, EmployeeRole> roles = new Dictionary<int, EmployeeRole>();
+                foreach (EmployeeRole r in DBMapper.BaseFacadeWC<EmployeeRole>.Instance.List(conn)) roles[r.EmployeeId] = r;
+                roles_ = roles;
             }
             return roles_.ContainsKey(employeeId) ? roles_[employeeId] : null;
         }
