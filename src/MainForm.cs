@@ -102,7 +102,7 @@ namespace Employees
             payrolls_.DisplayMember = "Info";
             payrolls_.SelectedIndexChanged += (s, e) => ShowRecords();
             FlowLayoutPanel payButtons = Flow(DockStyle.Top);
-            payButtons.Controls.Add(Button("Acroprint Import", () => { if (Employee != null) new ImportForm(Employee).ShowDialog(); SetEmployee(); }));
+            payButtons.Controls.Add(Button("Acroprint Import", () => { if (Employee != null) using (ImportForm f = new ImportForm(Employee)) f.ShowDialog(); SetEmployee(); }));
             payButtons.Controls.Add(Button("Edit Reg", () => { if (Payroll != null && new EditReg(Payroll).Execute()) { Payroll.Add(Payroll); SetEmployee(); } }));
             Tab(tabs, "Payroll", records_, payrolls_, payButtons);
 

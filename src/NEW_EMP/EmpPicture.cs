@@ -16,7 +16,7 @@ namespace NEW_EMP
                 if (!File.Exists(path)) continue;
                 using (FileStream fs = File.OpenRead(path))
                 {
-                    return new Bitmap(Image.FromStream(fs));
+                    using (Image image = Image.FromStream(fs)) return new Bitmap(image);
                 }
             }
             return null;

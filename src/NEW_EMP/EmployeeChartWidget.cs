@@ -16,6 +16,7 @@ namespace NEW_EMP
         private DataGridView gv_ = null;
         private Employee emp_ = null;
         private ChartItem.Dict_t items_ = new ChartItem.Dict_t ();
+        private ContextMenu cm_ = null;
 
         public EmployeeChartWidget(DataGridView gv)
         {
@@ -42,7 +43,8 @@ namespace NEW_EMP
                     
                     if (e.ColumnIndex == gv_.Columns["ccFiles"].Index)
                     {
-                        ContextMenu cm = new ContextMenu();
+                        if (cm_ != null) cm_.Dispose();
+                        ContextMenu cm = cm_ = new ContextMenu();
 
                         MenuItem mi_edit = new MenuItem("Edit");
                         mi_edit.Tag = new object[] { type, e.RowIndex };

@@ -193,7 +193,7 @@ namespace NEW_EMP
                     {
                         List<KeyItem> kis = KeyItemLoader.Load("select * from training_types", sql.database.General.Open, "id", "name");
                         AskItem dlg = new AskItem(kis.ToArray());
-                        if (emp_.DateItems.GetItems(typeof(Training)).Count == 0)
+                        if (KeyItem.FindById((int)tr.Type, kis) != null)
                         {
                             dlg.KeyItemValue = KeyItem.FindById((int)tr.Type, kis);
                         }
@@ -223,7 +223,7 @@ namespace NEW_EMP
                                     ResetTrainings();
                                 }
                             }
-                            catch (Exception) { }
+                            catch (Exception x) { MessageBox.Show(x.Message); }
                         }
                     }
                     break;

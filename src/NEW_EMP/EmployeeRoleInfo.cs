@@ -65,11 +65,13 @@ namespace NEW_EMP
             if (form.ShowDialog() == button.DialogResult)
             {
                 roles.SFCGAid = cb.Checked;
+                form.Dispose();
                 result = DBMapper.Service.TransactorWC.Run(CMN.Adapt.Open, process, out error);
                 EmployeeRoleFacade.Reset();
                 if (!result) MessageBox.Show(error);
                 return result;
             }
+            form.Dispose();
             return false;
         }
     }

@@ -38,7 +38,7 @@ namespace NEW_EMP
                 {
                     Load(database.General.Open);
                 }
-                return info_;
+                return info_ ?? new Dict_t();
             }
         }
         

@@ -78,9 +78,11 @@ namespace NEW_EMP
                 info.set("pss_visit", cb1.Checked);
                 info.set("supervisory_visit", cb2.Checked);
                 info.set("admin", cb3.Checked);
+                f.Dispose();
 
                 return info.DBSaveMessage(database.General.Open);
             }
+            f.Dispose();
             return false;
         }
     }

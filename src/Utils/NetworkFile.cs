@@ -73,17 +73,21 @@ namespace Utils
         public static bool AddWithDate(NetworkFileParams prms, string[] files, bool removeSource)
         {
             if (files == null)
+            using (OpenFileDialog ofd = new OpenFileDialog())
             {
-                OpenFileDialog ofd = new OpenFileDialog();
                 ofd.Multiselect = true;
                 if (ofd.ShowDialog() != DialogResult.OK) return false;
                 files = ofd.FileNames;
             }
-            AskDate dlg = new AskDate();
-            dlg.Text = "Effective Date";
-            dlg.UseEmpty = true;
-            dlg.Date = DTime.Today;
-            if (files.Length == 0 || dlg.ShowDialog() != DialogResult.OK) return false;
+            DTime date;
+            using (AskDate dlg = new AskDate())
+            {
+                dlg.Text = "Effective Date";
+                dlg.UseEmpty = true;
+                dlg.Date = DTime.Today;
+                if (files.Length == 0 || dlg.ShowDialog() != DialogResult.OK) return false;
+                date = dlg.Date;
+            }
 
             string folder = Path.Combine(prms.Section, prms.UID);
             Directory.CreateDirectory(Path.Combine(TELBELIA.Environment.Current.ChartFilesFolder, folder));
@@ -94,9 +98,13 @@ namespace Utils
                 nf.set("uid", prms.UID);
                 nf.set("title", Path.GetFileName(file));
                 nf.set("filename", Path.Combine(folder, Guid.NewGuid().ToString("N") + Path.GetExtension(file)));
-                nf.set("effective_date", dlg.Date);
+                nf.set("effective_date", date);
                 File.Copy(file, nf.FullPath);
-                if (!nf.DBSaveMessage(sql.database.General.Open)) return false;
+                if (!nf.DBSaveMessage(sql.database.General.Open))
+                {
+                    File.Delete(nf.FullPath);
+                    return false;
+                }
                 if (removeSource) File.Delete(file);
             }
             return true;
@@ -136,10 +144,12 @@ namespace Utils
             });
             AddButton(buttons, "Effective Date", canEdit, () =>
             {
-                AskDate dlg = new AskDate();
-                dlg.UseEmpty = true;
-                dlg.Date = Selected.EffectiveDate;
-                if (dlg.ShowDialog() == DialogResult.OK) Selected.DBUpdateMessage(sql.database.General.Open, "effective_date", dlg.Date);
+                using (AskDate dlg = new AskDate())
+                {
+                    dlg.UseEmpty = true;
+                    dlg.Date = Selected.EffectiveDate;
+                    if (dlg.ShowDialog() == DialogResult.OK) Selected.DBUpdateMessage(sql.database.General.Open, "effective_date", dlg.Date);
+                }
             });
             Button add = new Button();
             add.Text = "Add";

@@ -104,6 +104,7 @@ namespace NEW_EMP.PAY
 				}
 				result = ((pr_.Id == 0u) ? pr_.DBSaveMessage(database.General.Open) : pr_.DBUpdateMessage(database.General.Open, "reg", num3));
 			}
+			form.Dispose();
 			return result;
 		}
 	}
@@ -131,7 +132,8 @@ namespace NEW_EMP.PAY
 				}
 				byte[] buffer = Convert.FromBase64String(InSignature);
 				MemoryStream stream = new MemoryStream(buffer);
-				Image result = Image.FromStream(stream);
+				Image result;
+				using (Image image = Image.FromStream(stream)) result = new Bitmap(image);
 				stream.Close();
 				return result;
 			}
@@ -147,7 +149,8 @@ namespace NEW_EMP.PAY
 				}
 				byte[] buffer = Convert.FromBase64String(OutSignature);
 				MemoryStream stream = new MemoryStream(buffer);
-				Image result = Image.FromStream(stream);
+				Image result;
+				using (Image image = Image.FromStream(stream)) result = new Bitmap(image);
 				stream.Close();
 				return result;
 			}
