@@ -228,6 +228,7 @@ public class PrintReport
         {
             if (currentPage_ == 1) //first page of the print job
             {
+                foreach (Image old in pageImages_) old.Dispose();
                 pageImages_.Clear();
             }
 
@@ -240,6 +241,7 @@ public class PrintReport
 
             PrintPage(e, graphicOfPageImage);
             graphicOfPageImage.Save();
+            graphicOfPageImage.Dispose();
 
             pageImages_.Add(bitmapPageImage);
         }
@@ -262,6 +264,7 @@ public class PrintReport
                     ImageSavePath = fi.Directory.FullName;
                     ImagePrefixe = fi.Name.Replace(".jpg", "");
                 }
+                sfd.Dispose();
             }
 
             if (ImageSavePath !=null && ImagePrefixe != null){
@@ -272,6 +275,7 @@ public class PrintReport
                 graphicOfPageImage.Clear(Color.White);
 
                 PrintPage(e, graphicOfPageImage);
+                graphicOfPageImage.Dispose();
                 images_.Add(bitmapPageImage);
             }
 
@@ -290,6 +294,8 @@ public class PrintReport
             RectangleF targetRect = new RectangleF(0, 0, bitmapPageImage.Width / bitmapPageImage.HorizontalResolution, bitmapPageImage.Height / bitmapPageImage.VerticalResolution);
             RectangleF sourceRect = new RectangleF(0, 0, bitmapPageImage.Width, bitmapPageImage.Height);
             e.Graphics.DrawImage(bitmapPageImage, targetRect, sourceRect, GraphicsUnit.Pixel);
+            graphicOfPageImage.Dispose();
+            bitmapPageImage.Dispose();
 
             e.Graphics.Flush();
         }
@@ -303,6 +309,7 @@ public class PrintReport
                 for (int i = 0; i < images_.Count; i++)
                 {
                     images_[i].Save(ImageSavePath + @"\" + ImagePrefixe + (images_.Count == 1 ? "" : "_page_" + (i + 1)) + ".jpg", System.Drawing.Imaging.ImageFormat.Jpeg);
+                    images_[i].Dispose();
                 }
             }
         }
@@ -421,6 +428,7 @@ public class PrintReport
       {
           e.Graphics.DrawString(ls.Text, ls.Font, ls.DrawBrush, rect, format);
       }
+      format.Dispose();
     }
 
     /// <summary>
@@ -438,7 +446,9 @@ public class PrintReport
     /// <param name="g">this Grapics element that would be printed at the end of print</param>
     public virtual void PrintPage(PrintPageEventArgs e, Graphics g)
     {
-        PrintPage(e); 
+        PrintPageEventArgs ge = new PrintPageEventArgs(g, e.MarginBounds, e.PageBounds, e.PageSettings);
+        PrintPage(ge);
+        e.HasMorePages = ge.HasMorePages;
     }
 
     public void AddStandartHeader(PrintPageEventArgs e, Company company, BaseElement main)
@@ -537,7 +547,7 @@ public class PrintReport
 
         SizeF size = ce.HintSize(e.Graphics, page.Size);
         ybottom = ybottom - size.Height;
-        ce.Print(e.Graphics, new RectangleF(page.Left, ybottom, page.Width, page.Height - ybottom), ref rf);
+        ce.Print(e.Graphics, new RectangleF(page.Left, ybottom, page.Width, page.Bottom - ybottom), ref rf);
     }
 
     /// <summary>

@@ -104,6 +104,7 @@ public class ReportTests
     {
         var badge = Badge35225.All.Single();
         Assert.Equal("Plain", badge.Name);
+        Assert.Equal(new RectangleF(0.25f, 0.5f, 1.5f, 1.25f), Badge35225.ReadFromConfig("0.25, 0.5, 1.5, 1.25"));
         var emps = Enumerable.Repeat(Employee.Get(1), 9).ToArray();
         Func<Bitmap, int, bool> drawn = (img, slot) => img.GetPixel((int)((1.5 + 3.5 * (slot % 2)) * 300), (int)((1.1 + 2.25 * (slot / 2)) * 300)).ToArgb() != Color.White.ToArgb();
         var page = (Bitmap)EmployeeBadge.BadgePage35225(badge, emps, 0, "Personal Care");

@@ -106,6 +106,9 @@ public class SqlLayerTests
         Assert.Equal("A", t.Rows[0].Cells[0].Text);
         Assert.Equal("B", t.Rows[0].Cells[1].Table.Rows[0].Cells[0].Text);
 
+        var row = Reports.Design.ReportTable.Row.FromString("<tr><td type='edit'/><td>C</td></tr>");
+        Assert.Equal("C", row.Cells[1].Text);
+
         var bad = Reports.Design.ReportTable.Row.FromString("<tr><td>x</tr>");
         Assert.StartsWith("Error", bad.Cells[0].Text);
     }

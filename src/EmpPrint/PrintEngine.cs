@@ -131,7 +131,10 @@ namespace EmpPrint
             if (PrintToPdf && !doc_.PrintController.IsPreview)
             {
                 if (currentPage_ == 1)
+                {
+                    foreach (Image old in pageImages_) old.Dispose();
                     pageImages_.Clear();
+                }
                 Bitmap b = new Bitmap(e.PageBounds.Width, e.PageBounds.Height, e.Graphics);
                 b.SetResolution(100, 100);
                 Graphics gr = Graphics.FromImage(b);
@@ -139,6 +142,7 @@ namespace EmpPrint
                 gr.Clear(Color.White);
                 PrintPage(e, gr);
                 gr.Save();
+                gr.Dispose();
                 pageImages_.Add(b);
            
 
@@ -147,6 +151,7 @@ namespace EmpPrint
             {
                 if (currentPage_ == 1)
                 {
+                    foreach (Image old in images_) old.Dispose();
                     images_.Clear();
                 }
 
@@ -161,6 +166,7 @@ namespace EmpPrint
                         ImageSavePath = fi.Directory.FullName;
                         ImagePrefixe = fi.Name.Replace(".jpg", "");
                     }
+                    ofd.Dispose();
                 }
                 if (!(ImageSavePath == null || ImagePrefixe == null))
                 {    
@@ -170,6 +176,7 @@ namespace EmpPrint
                     gr.PageUnit = GraphicsUnit.Inch;
                     gr.Clear(Color.White);
                     PrintPage(e, gr);
+                    gr.Dispose();
                     images_.Add(b);
                 }
             }
@@ -189,6 +196,8 @@ namespace EmpPrint
                 RectangleF destrect = new RectangleF(0,0,b.Width/ b.HorizontalResolution, b.Height / b.VerticalResolution);
                 RectangleF srcRect = new RectangleF(0, 0, b.Width, b.Height);
                 e.Graphics.DrawImage(b, destrect, srcRect, GraphicsUnit.Pixel);
+                gr.Dispose();
+                b.Dispose();
                 e.Graphics.Flush();
             }
             else

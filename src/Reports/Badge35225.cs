@@ -81,7 +81,7 @@ namespace Reports
 		public static RectangleF ReadFromConfig(string s)
 		{
 			RectangleF r = new RectangleF();
-			string[] list = s.Split(new char[] { ',', ' ' });
+			string[] list = s.Split(new char[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
 			if (list.Length == 4)
 			{
 				r.X = Convert.ToSingle(list[0]);
@@ -108,7 +108,7 @@ namespace Reports
 			{
 				using (FileStream fs = new FileStream(filename_card, FileMode.Open, FileAccess.Read))
 				{
-					card = Image.FromStream(fs);
+					using (Image image = Image.FromStream(fs)) card = new Bitmap(image);
 				}
 			}
 			else
@@ -193,11 +193,16 @@ namespace Reports
 
 			StringFormat title_fmt = new StringFormat();
 			title_fmt.Alignment = TitleAlign == "left" ? StringAlignment.Near : TitleAlign == "right" ? StringAlignment.Far : StringAlignment.Center;
-			AdjustedText.Draw(g, title, title_fmt, trect1, new SolidBrush(TitleColor), new FontFamily(FontFamily), TitleSize);
+			using (SolidBrush brush = new SolidBrush(TitleColor)) using (FontFamily family = new FontFamily(FontFamily))
+				AdjustedText.Draw(g, title, title_fmt, trect1, brush, family, TitleSize);
 
 			StringFormat name_fmt = new StringFormat();
 			name_fmt.Alignment = NameAlign == "left" ? StringAlignment.Near : NameAlign == "right" ? StringAlignment.Far : StringAlignment.Center;
-			AdjustedText.Draw(g, name, name_fmt, nrect1, new SolidBrush(NameColor), new FontFamily(FontFamily), NameSize);
+			using (SolidBrush brush = new SolidBrush(NameColor)) using (FontFamily family = new FontFamily(FontFamily))
+				AdjustedText.Draw(g, name, name_fmt, nrect1, brush, family, NameSize);
+			g.Dispose();
+			title_fmt.Dispose();
+			name_fmt.Dispose();
 
 			return img;
 		}

@@ -36,6 +36,7 @@ namespace Reports
 					}
 				}
 			}
+			g.Dispose();
 
 			return img;
 		}

@@ -170,7 +170,7 @@ namespace Reports.Design
 					v = r.GetAttribute("mask");
 					if (v != null) mask_ = v;
 
-					if (type_.ToUpper() == "TABLE")
+					if (type_.ToUpper() == "TABLE" && !r.IsEmptyElement)
 					{
 						while (r.Read())
 						{
@@ -197,7 +197,7 @@ namespace Reports.Design
 					{
 						text_ = r.ReadString();
                     }
-                    else
+                    else if (!r.IsEmptyElement)
                     {
                         while (r.Read())
                         {

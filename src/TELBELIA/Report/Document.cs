@@ -134,6 +134,7 @@ namespace TELBELIA.Report.PrintService.Common
         Style Copy(Action<Style> change)
         {
             Style s = (Style)MemberwiseClone();
+            s.font_ = null;
             change(s);
             return s;
         }
@@ -142,7 +143,8 @@ namespace TELBELIA.Report.PrintService.Common
         public Style Bold { get { return Copy(s => s.IsBold = true); } }
         public Style Resize(float k) { return Copy(s => s.Size *= k); }
 
-        public Font Font { get { return new Font(FontFamily.GenericSansSerif, Size, IsBold ? FontStyle.Bold : FontStyle.Regular); } }
+        Font font_ = null;
+        public Font Font { get { return font_ ?? (font_ = new Font(FontFamily.GenericSansSerif, Size, IsBold ? FontStyle.Bold : FontStyle.Regular)); } }
     }
 
     public class Table
@@ -300,9 +302,11 @@ namespace TELBELIA.Report.PrintService.Common
             while (size > 1 && g.MeasureString(text, font, (int)rect.Width, fmt).Height > rect.Height)
             {
                 size -= 0.5f;
+                font.Dispose();
                 font = new Font(family, size);
             }
             g.DrawString(text, font, brush, rect, fmt);
+            font.Dispose();
         }
     }
 }
