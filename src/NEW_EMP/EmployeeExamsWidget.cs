@@ -193,9 +193,10 @@ namespace NEW_EMP
                     {
                         List<KeyItem> kis = KeyItemLoader.Load("select * from training_types", sql.database.General.Open, "id", "name");
                         AskItem dlg = new AskItem(kis.ToArray());
-                        if (KeyItem.FindById((int)tr.Type, kis) != null)
+                        KeyItem current = KeyItem.FindById((int)tr.Type, kis);
+                        if (current != null)
                         {
-                            dlg.KeyItemValue = KeyItem.FindById((int)tr.Type, kis);
+                            dlg.KeyItemValue = current;
                         }
                         if (dlg.ShowDialog() == DialogResult.OK)
                         {
