@@ -26,11 +26,11 @@ namespace NEW_EMP.PAY
 			TimeRecordForm timeRecordForm = new TimeRecordForm(timeRecord);
 			if (timeRecordForm.ShowDialog() == DialogResult.OK)
 			{
-				IDbConnection iDbConnection = database.General.Open;
-				IDbTransaction trans = DB.BeginTransaction(iDbConnection);
-				string empty = "";
-				result = rec_.Id != 0u || !rec_.IsARX || TimeRecord.DeleteByCode(rec_.Code, iDbConnection, trans, ref empty);
-				result = result && timeRecord.DBSave(iDbConnection, trans, ref empty);
+				IDbConnection conn = database.General.Open;
+				IDbTransaction trans = DB.BeginTransaction(conn);
+				string err = "";
+				result = rec_.Id != 0u || !rec_.IsARX || TimeRecord.DeleteByCode(rec_.Code, conn, trans, ref err);
+				result = result && timeRecord.DBSave(conn, trans, ref err);
 				if (result)
 				{
 					trans.Commit();
@@ -89,20 +89,20 @@ namespace NEW_EMP.PAY
 			form.MaximumSize = new Size(180, 90);
 			if (form.ShowDialog() == DialogResult.OK)
 			{
-				string a = maskedTextBox.Text.Replace(" ", "0");
-				if (a.Length < 6)
+				string time = maskedTextBox.Text.Replace(" ", "0");
+				if (time.Length < 6)
 				{
-					a += new string('0', 6 - a.Length);
+					time += new string('0', 6 - time.Length);
 				}
-				int num = (a.Substring(0, 1) == "-") ? -1 : 1;
-				int num2 = Convert.ToInt32(a.Substring(1, 2));
-				int num3 = Convert.ToInt32(a.Substring(4, 2));
-				num3 = num * num3 + num * 60 * num2;
+				int sign = (time.Substring(0, 1) == "-") ? -1 : 1;
+				int hours = Convert.ToInt32(time.Substring(1, 2));
+				int minutes = Convert.ToInt32(time.Substring(4, 2));
+				minutes = sign * minutes + sign * 60 * hours;
 				if (pr_.Id == 0u)
 				{
-					pr_.Reg = num3;
+					pr_.Reg = minutes;
 				}
-				result = ((pr_.Id == 0u) ? pr_.DBSaveMessage(database.General.Open) : pr_.DBUpdateMessage(database.General.Open, "reg", num3));
+				result = ((pr_.Id == 0u) ? pr_.DBSaveMessage(database.General.Open) : pr_.DBUpdateMessage(database.General.Open, "reg", minutes));
 			}
 			form.Dispose();
 			return result;
@@ -162,7 +162,7 @@ namespace NEW_EMP.PAY
 		{
 			get
 			{
-				return (HandPunchLocation)(int)getUInt("location");
+				return (HandPunchLocation)getUInt("location");
 			}
 		}
 
@@ -176,20 +176,19 @@ namespace NEW_EMP.PAY
 
 		public static bool LoadTimeRecords(IDbConnection conn, DateTime from, DateTime to, uint employee, DBItem<TimeRecord>.List_t result)
 		{
-			bool result2 = true;
+			bool ok = true;
 			string text = "select  id,employee,daterec, location from  handpunch_signs where daterec between {0} and {1} and employee = {2}";
 			text += " union ";
 			text += " select  s.id, e.id as employee,s.tm as daterec, 100 from  handpunch.signs s inner join personal.employees e on e.ssn=s.ssn where s.tm between {0} and {1} and e.id = {2} and s.location=100";
 			DBItem<HandPunchTimeRecord>.List_t list = new DBItem<HandPunchTimeRecord>.List_t();
 			to = to.Date.AddDays(1.0).AddMilliseconds(-1.0);
 			text = string.Format(text, DB.Format.Value(from), DB.Format.Value(to), employee);
-			list = new DBItem<HandPunchTimeRecord>.List_t();
-			result2 = DBItem<HandPunchTimeRecord>.LoadList(DB.Select(text, conn), list);
-			if (result2)
+			ok = DBItem<HandPunchTimeRecord>.LoadList(DB.Select(text, conn), list);
+			if (ok)
 			{
 				foreach (HandPunchTimeRecord item in list)
 				{
-					NEW_EMP.PAY.TimeRecord timeRecord = new NEW_EMP.PAY.TimeRecord(item.Time, employee);
+					TimeRecord timeRecord = new TimeRecord(item.Time, employee);
 					timeRecord.Type = 1u;
 					timeRecord.Code = "hp_" + (int)item.Location + "_" + item.Id;
 					timeRecord.Location = item.Location;
@@ -197,7 +196,7 @@ namespace NEW_EMP.PAY
 					result.Add(timeRecord);
 				}
 			}
-			return result2;
+			return ok;
 		}
 	}
 	public class SignTimeRecord : DBItem<SignTimeRecord>
@@ -252,15 +251,14 @@ namespace NEW_EMP.PAY
 
 		public static bool LoadTimeRecords(IDbConnection conn, DateTime from, DateTime to, uint employee, DBItem<TimeRecord>.List_t result)
 		{
-			bool result2 = true;
+			bool ok = true;
 			string text = "select  id,employee,type,signature,location, ifnull(time,daterec) as daterec from signs where ifnull(time,daterec) between {0} and {1} and employee = {2}";
 			text = "select * from (" + text + ") s order by s.daterec asc ";
 			DBItem<SignTimeRecord>.List_t list = new DBItem<SignTimeRecord>.List_t();
 			to = to.Date.AddDays(1.0).AddMilliseconds(-1.0);
 			text = string.Format(text, DB.Format.Value(from), DB.Format.Value(to), employee);
-			list = new DBItem<SignTimeRecord>.List_t();
-			result2 = DBItem<SignTimeRecord>.LoadList(DB.QueryCommand(text, conn, null), list);
-			if (result2)
+			ok = DBItem<SignTimeRecord>.LoadList(DB.QueryCommand(text, conn, null), list);
+			if (ok)
 			{
 				foreach (SignTimeRecord item in list)
 				{
@@ -272,7 +270,7 @@ namespace NEW_EMP.PAY
 					result.Add(timeRecord);
 				}
 			}
-			return result2;
+			return ok;
 		}
 	}
 }
