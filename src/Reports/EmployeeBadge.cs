@@ -23,7 +23,7 @@ namespace Reports
 				int col = i % 2;
 
 				Employee ee = start + i < list.Length ? list[start + i] : null;
-				if ((object)ee != null)
+				if (ee != null)
 				{
 					int l = (int)((.75 + 3.5 * col) * img.HorizontalResolution);
 					int t = (int)((1 + 2.25 * row) * img.VerticalResolution);

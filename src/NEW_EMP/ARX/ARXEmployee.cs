@@ -6,7 +6,7 @@ namespace NEW_EMP.ARX
     public class ARXEmployee : DBItem<ARXEmployee>
     {
         public uint DBID {
-            get { return (uint)getUInt("dbid"); }
+            get { return getUInt("dbid"); }
         }
         public DTime HireDate { get { return getDate("HireDate"); } }
         public string LastName { get { return getString("Lastname"); } }

@@ -7,7 +7,7 @@ namespace NEW_EMP.ARX
     {
         public uint DBID
         {
-            get { return (uint)getUInt("dbid"); }
+            get { return getUInt("dbid"); }
         }
         public string Info
         {

@@ -116,7 +116,7 @@ namespace NEW_EMP.Reports
                             records.Add(new string[] {
                                 DTime.ToMMddyyyy(t.Date, "/"),
                                 t.Initial ? "Initial" : "In Service",
-                                DTime.ToTime(TimeSpan.FromMinutes((double) t.Minutes)),
+                                DTime.ToTime(TimeSpan.FromMinutes(t.Minutes)),
                                 t.Title
                             });
                         }
