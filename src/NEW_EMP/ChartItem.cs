@@ -70,7 +70,7 @@ namespace NEW_EMP
         }
 
         public RequiredStatus IsRequired { get { return (RequiredStatus)getInt("required", 0); } }
-        public bool IsRealOptional { get { return ((int)IsRequired == 0 && Type.Optional) || IsRequired == RequiredStatus.Optional; } }
+        public bool IsRealOptional { get { return (IsRequired == RequiredStatus.Default && Type.Optional) || IsRequired == RequiredStatus.Optional; } }
 
         public uint EmployeeId { get { return getUInt ("employee"); } }
 
