@@ -29,9 +29,6 @@ namespace NEW_EMP.ARX
 
         frm.SetTitle("Loading Acroprint Periods");
         frm.SetText("Load Acroprint Periods...");
-        int step = 0;
-        bool ok = false;
-        string sql = "";
         List<Int32> dpdbidList = arx_file.All.Select(x => (int)x.Value.Id).Distinct().ToList();
 
         List<Period> list = LoadPeriodRoots(Adapt.Open, dpdbidList);
@@ -53,7 +50,6 @@ namespace NEW_EMP.ARX
       DBItem<ARXEmployee>.List_t employees = new DBItem<ARXEmployee>.List_t();
       DBItem<TimeCard>.List_t timeCards = new DBItem<TimeCard>.List_t();
       DBItem<Transaction>.List_t transactions = new DBItem<Transaction>.List_t();
-      List<uint> peridIds = periods.Select(p => p.DBID).ToList();
 
 
       bool ok = true;

@@ -14,8 +14,7 @@ namespace NEW_EMP.ARX
             get 
             {
                 Period p = Period.Get(PayPeriodId);
-                string s = p.Interval + ", " + p.GetEmployee(EmployeeId).FullName;
-                return s;
+                return p.Interval + ", " + p.GetEmployee(EmployeeId).FullName;
 
             }
         }
@@ -23,27 +22,21 @@ namespace NEW_EMP.ARX
         {
             get
             {
-                Int32 v = getInt("editreghours");
-                TimeSpan t = new TimeSpan(0, v, 0);
-                return t;
+                return new TimeSpan(0, getInt("editreghours"), 0);
             }
         }
         public TimeSpan EditOt1
         {
             get
             {
-                Int32 v = getInt("editot1hours");
-                TimeSpan t = new TimeSpan(0, v, 0);
-                return t;
+                return new TimeSpan(0, getInt("editot1hours"), 0);
             }
         }
         public TimeSpan EditOt2
         {
             get
             {
-                Int32 v = getInt("editot2hours");
-                TimeSpan t = new TimeSpan(0, v, 0);
-                return t;
+                return new TimeSpan(0, getInt("editot2hours"), 0);
             }
         }
         public uint EmployeeId { get { return getUInt("employeeid"); } }

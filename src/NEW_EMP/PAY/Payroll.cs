@@ -97,9 +97,7 @@ namespace NEW_EMP.PAY
         public static bool Load(IDbConnection conn)
         {
             payrolls_.Clear();
-            List_t pp = new List_t();
-            bool ret = LoadDict(DB.QueryCommand("select * from payrolls order by employee,start_date", conn), payrolls_);
-            return ret;
+            return LoadDict(DB.QueryCommand("select * from payrolls order by employee,start_date", conn), payrolls_);
         }
 
         public Payroll(ARX.Period period, ARX.TimeCard card, uint employee, ARX.ARXEmployee arxemp)
