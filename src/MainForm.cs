@@ -178,7 +178,7 @@ namespace Employees
             ShowRecords();
         }
 
-        void Edit(Enrollnfo info)
+        void Edit(EnrollInfo info)
         {
             if (Employee != null && info.OpenEditor()) SetEmployee();
         }

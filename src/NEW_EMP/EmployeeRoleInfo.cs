@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace NEW_EMP
 {
-    public class EmployeeRoleInfo : Enrollnfo
+    public class EmployeeRoleInfo : EnrollInfo
     {
         public EmployeeRoleInfo(Employee emp) : base(emp)
         {

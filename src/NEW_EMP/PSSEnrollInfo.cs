@@ -8,7 +8,7 @@ using sql;
 
 namespace NEW_EMP
 {
-    public class PSSEnrollInfo : Enrollnfo
+    public class PSSEnrollInfo : EnrollInfo
     {
         public PSSEnrollInfo(Employee emp)
             : base(emp) { }

@@ -3,11 +3,11 @@ namespace NEW_EMP
     /// <summary>
     /// A text about the employee's enrollment, with an editor for it
     /// </summary>
-    public abstract class Enrollnfo
+    public abstract class EnrollInfo
     {
         protected Employee emp_ = null;
 
-        public Enrollnfo(Employee emp)
+        public EnrollInfo(Employee emp)
         {
             emp_ = emp;
         }
