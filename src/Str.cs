@@ -8,7 +8,7 @@ public class Str
 	{
 	}
 
-    public static string UTF64Encode(string s)
+    public static string Base64Encode(string s)
     {
         if (s != null && s.Length > 0)
         {
@@ -18,7 +18,7 @@ public class Str
         return "";
     }
 
-    public static string UTF64Decode(string s)
+    public static string Base64Decode(string s)
     {
         if (s != null && s.Length > 0)
         {
@@ -173,7 +173,7 @@ public class Str
     public static int FindEndTag(string text, string tagName, int startIndex, ref string end)
     {
         end = "</" + tagName + ">";
-        int H = 0;
+        int depth = 0;
 
         for (int sPos = startIndex; sPos >= 0; )
         {
@@ -184,14 +184,14 @@ public class Str
                 return -1;
             if (ePos < nextBeginTagPos || nextBeginTagPos < 0)
             {
-                if (H == 0)
+                if (depth == 0)
                     return ePos;
-                H--;
+                depth--;
                 sPos = ePos + end.Length;
             }
             else
             {
-                H++;
+                depth++;
                 sPos = nextBeginTagPos + beg.Length;
             }
         }

@@ -92,7 +92,7 @@ public class SqlLayerTests
         Assert.Equal("", Str.getSubstring(html, "<i>", "</i>", 0));
         var tags = Str.ExportTags("<a><a>1</a></a><a x=1>2</a>", "a", 0);
         Assert.Equal(new[] { "<a><a>1</a></a>", "<a x=1>2</a>" }, tags);
-        Assert.Equal("héllo", Str.UTF64Decode(Str.UTF64Encode("héllo")));
+        Assert.Equal("héllo", Str.Base64Decode(Str.Base64Encode("héllo")));
     }
 
     [Fact]
