@@ -291,9 +291,9 @@ namespace NEW_EMP
 
             foreach (ChartType type in ChartType.Types.Values)
             {
-                int e = gv_.Rows.Add();
-                gv_.Rows[e].Tag = type;
-                FillRow(e);
+                int row = gv_.Rows.Add();
+                gv_.Rows[row].Tag = type;
+                FillRow(row);
             }
         }
     }
