@@ -14,7 +14,7 @@ namespace NEW_EMP.ARX
         private System.Windows.Forms.TextBox teSearch;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
         private System.Windows.Forms.DataGridViewTextBoxColumn dataGridViewTextBoxColumn3;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button btnOk;
         private System.Windows.Forms.ListBox lstKeys;
         private System.Windows.Forms.ComboBox cobPeriods;
         /// <summary>
@@ -44,7 +44,7 @@ namespace NEW_EMP.ARX
             this.gvEmployees = new System.Windows.Forms.DataGridView();
             this.cName = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.gbCreate = new System.Windows.Forms.GroupBox();
-            this.button1 = new System.Windows.Forms.Button();
+            this.btnOk = new System.Windows.Forms.Button();
             this.teSearch = new System.Windows.Forms.TextBox();
             this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
             this.lstKeys = new System.Windows.Forms.ListBox();
@@ -118,7 +118,7 @@ namespace NEW_EMP.ARX
             // 
             this.gbCreate.AutoSize = true;
             this.gbCreate.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
-            this.gbCreate.Controls.Add(this.button1);
+            this.gbCreate.Controls.Add(this.btnOk);
             this.gbCreate.Dock = System.Windows.Forms.DockStyle.Bottom;
             this.gbCreate.Location = new System.Drawing.Point(0, 491);
             this.gbCreate.Name = "gbCreate";
@@ -126,16 +126,16 @@ namespace NEW_EMP.ARX
             this.gbCreate.TabIndex = 5;
             this.gbCreate.TabStop = false;
             // 
-            // button1
+            // btnOk
             // 
-            this.button1.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.button1.Location = new System.Drawing.Point(6, 13);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(75, 23);
-            this.button1.TabIndex = 0;
-            this.button1.Text = "Ok";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.btnOk.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.btnOk.Location = new System.Drawing.Point(6, 13);
+            this.btnOk.Name = "btnOk";
+            this.btnOk.Size = new System.Drawing.Size(75, 23);
+            this.btnOk.TabIndex = 0;
+            this.btnOk.Text = "Ok";
+            this.btnOk.UseVisualStyleBackColor = true;
+            this.btnOk.Click += new System.EventHandler(this.btnOk_Click);
             // 
             // teSearch
             // 
@@ -230,7 +230,7 @@ namespace NEW_EMP.ARX
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "ARXKeyForm";
             this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
-            this.Load += new System.EventHandler(this.ARXKeyForm_Load_1);
+            this.Load += new System.EventHandler(this.ImportForm_Load);
             ((System.ComponentModel.ISupportInitialize)(this.gvEmployees)).EndInit();
             this.gbCreate.ResumeLayout(false);
             this.tableLayoutPanel1.ResumeLayout(false);

@@ -82,7 +82,7 @@ namespace NEW_EMP.ARX
             }
         }
 
-        private void ARXKeyForm_Load_1(object sender, EventArgs e)
+        private void ImportForm_Load(object sender, EventArgs e)
         {
             cobPeriods.DisplayMember = "Info";
             cobPeriods.DataSource = Period.Periods;
@@ -93,7 +93,7 @@ namespace NEW_EMP.ARX
             RefreshEmployees();
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void btnOk_Click(object sender, EventArgs e)
         {
           
         }
