@@ -37,7 +37,7 @@ namespace NEW_EMP.ARX
 
         frm.Show();
 
-        if (!LoadMultiplyEntries(Adapt.Open, list, frm)) periods_ = null;
+        if (!LoadMultipleEntries(Adapt.Open, list, frm)) periods_ = null;
 
         frm.Stop();
 
@@ -45,7 +45,7 @@ namespace NEW_EMP.ARX
 
     }
 
-    public static bool LoadMultiplyEntries(IDbConnection conn, List<Period> periods, ProgressForm frm)
+    public static bool LoadMultipleEntries(IDbConnection conn, List<Period> periods, ProgressForm frm)
     {
       DBItem<ARXEmployee>.List_t employees = new DBItem<ARXEmployee>.List_t();
       DBItem<TimeCard>.List_t timeCards = new DBItem<TimeCard>.List_t();
